@@ -68,14 +68,14 @@ namespace Template.Client
       // a warning is logged.
       if (pagesText.Length == pages.Count) {
         for (int i = 0; i < pages.Count; i++) {
-          Tools.UpdateTextMesh(pagesText[i], pages[i] );
+          Tools.UpdateText(pagesText[i], pages[i] );
         }
       } else {
         Debug.LogWarning(lesson.lessonId + " unitGameItem pages - text mismatch");
       }
     }
     public void UpdateSprite(Sprite sprite) {
-      Tools.UpdateImage(previewImage, sprite);
+      Tools.UpdateSprite(previewImage, sprite);
     }
     void CreateStars(GameObject starPrefab, int total) {
       // Old stars are destroyed first so a repeated Init does not stack extra stars.

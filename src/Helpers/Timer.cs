@@ -41,6 +41,7 @@ namespace Template.Helpers
         {
             this.timerSettings = timerSettings;
             this.audioManager = audioManager;
+            timerOn = this.timerSettings.timerOn;
             // timerDuration is in seconds and totalTime in milliseconds, so 60 becomes 60000.
             totalTime = this.timerSettings.timerDuration * 1000;
             CheckReferences();

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Template.Client
+{
+  public class MenuManager
+  {
+    public void ExitGame() {
+      Application.Quit();
+    }
+  }
+}

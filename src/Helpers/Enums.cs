@@ -1,0 +1,8 @@
+namespace Template.Helpers
+{
+    public enum Direction { left, right, up, down }
+
+    public enum Orientation { horizontal, vertical }
+
+    public enum GameState { init, inGame, paused }
+}
