@@ -28,6 +28,18 @@ namespace Template.Tests
         }
 
         [Fact]
+        public void ALessonWhoseGameIsNotConfiguredGetsNoCardAndTheOthersKeepTheirLessons()
+        {
+            var node = Scene.UnitNode();
+            node.lessons[0].game.title = "Letters";
+
+            scene.unitGameManager.LessonAssign(node);
+
+            Assert.Equal(new[] { "11" }, Cards().Select(card => card.name));
+            Assert.Equal(new[] { "One", "Two" }, Card("11").pagesText.Select(page => page.text));
+        }
+
+        [Fact]
         public void AssigningAgainReplacesTheCardsAndTheirStars()
         {
             scene.unitGameManager.LessonAssign(Scene.UnitNode());

@@ -52,9 +52,10 @@ namespace Template.Client
       }      
     }
     void CreateItemGames(List<UnitGameItem.Settings> gameItems, List<Lesson> lessons) {
-      // Cards pair with lessons by index, so both lists must keep the same order and length.
+      // Cards pair with lessons by index, so both lists must keep the same order and length. A
+      // lesson whose game is not configured gets no card.
       for (int i = 0; i < gameItems.Count(); i++) {
-        CreateItem(gameItems[i], lessons[i]);
+        if (gameItems[i] != null) CreateItem(gameItems[i], lessons[i]);
       }
     }
     void CreateItem(UnitGameItem.Settings unitGameItemSettings, Lesson lesson) {
