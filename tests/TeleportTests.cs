@@ -58,7 +58,8 @@ namespace Template.Tests
         [Fact]
         public void OnlyATaggedBodyOrTaggedParentThatStillExistsIsMoved()
         {
-            var start = scene.body.transform.position;
+            var body = scene.body.transform;
+            var start = body.position;
             scene.body.gameObject.tag = "Untagged";
             Touch();
             Assert.True(TriggersOn());
@@ -68,7 +69,7 @@ namespace Template.Tests
             Object.Destroy(scene.body.gameObject);
             Frames(2);
             Assert.True(TriggersOn());
-            Assert.Equal(start, scene.body.transform.position);
+            Assert.Equal(start, body.position);
         }
 
         [Fact]

@@ -80,8 +80,9 @@ namespace Template.Helpers
         IEnumerator TeleportSeq(float startDelay, Collider2D collision)
         {
             yield return new WaitForSeconds(startDelay);
-            // Unity's overloaded null check catches an object destroyed during the delay.
-            if (collision.gameObject == null)
+            // Unity's overloaded null check catches a collider destroyed with its object during the
+            // delay; reading its gameObject would throw.
+            if (collision == null)
             {
                 SetTriggers(true);
                 yield break;

@@ -11,7 +11,16 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        public GameObject gameObject { get; internal set; }
+        GameObject owner;
+
+        /// <summary>
+        /// Reading the object of a destroyed component throws, as in the engine.
+        /// </summary>
+        public GameObject gameObject
+        {
+            get => destroyed ? throw new InvalidOperationException(GetType().Name + " has been destroyed") : owner;
+            internal set => owner = value;
+        }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
