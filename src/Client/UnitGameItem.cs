@@ -98,17 +98,17 @@ namespace Template.Client
       }
       starToggles.Clear();
     }
-    public void UpdateUnitGameData(LessonProgress lesson, bool showStatusLabel, bool setStatusImageNativeSize) {
+    public void UpdateUnitGameData(LessonProgress lessonProgress, bool showStatusLabel, bool setStatusImageNativeSize) {
       // The server state string is trimmed before parsing to the enum, so surrounding whitespace
       // is tolerated.
-      gameState = lesson.game.gameState.Trim().ToEnum<ItemState>();
+      gameState = lessonProgress.game.gameState.Trim().ToEnum<ItemState>();
       SetButtonState(gameState);
       SetStatusImage(gameState, setStatusImageNativeSize);
       if (showStatusLabel) {
         UpdateLabel(gameState);
       }
       // A fractional star value is truncated, e.g. 2.7 lights 2 stars.
-      UpdateStars((int)lesson.game.stars);
+      UpdateStars((int)lessonProgress.game.stars);
     }
     /// <summary>
     /// Stars are only switched on, never off, so a lower later score leaves earlier stars lit;
@@ -121,12 +121,12 @@ namespace Template.Client
         }
       }
     }
-    public void SetStatusImage(ItemState nodeSate, bool setStatusImageNativeSize) {
+    public void SetStatusImage(ItemState state, bool setStatusImageNativeSize) {
       // Available games show no status image; every other state gets a sprite.
-      statusImage.gameObject.SetActive(nodeSate != ItemState.available);
-      Tools.UpdateSprite(statusImage, nodeSate == ItemState.complete ? clientManager.ReturnSprite("complete", 0) : 
-        nodeSate ==  ItemState.locked ? clientManager.ReturnSprite("locked", 0) : 
-        nodeSate == ItemState.comingSoon ? clientManager.ReturnSprite("comingsoon", 0) : null);
+      statusImage.gameObject.SetActive(state != ItemState.available);
+      Tools.UpdateSprite(statusImage, state == ItemState.complete ? clientManager.ReturnSprite("complete", 0) : 
+        state ==  ItemState.locked ? clientManager.ReturnSprite("locked", 0) : 
+        state == ItemState.comingSoon ? clientManager.ReturnSprite("comingsoon", 0) : null);
       if (setStatusImageNativeSize) {
         statusImage.SetNativeSize();
       }
