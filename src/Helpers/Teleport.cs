@@ -49,15 +49,15 @@ namespace Template.Helpers
 
         public void PlayActivationEffects(Collider2D collision)
         {
-            var detectionRelativeOrientation = Tools.RelativeDirection(transform, collision.transform, orientation);
+            var detectionRelativeDirection = Tools.RelativeDirection(transform, collision.transform, orientation);
 
-            if (playActivationEffect) ShowActivationParticle(detectionRelativeOrientation);
+            if (playActivationEffect) ShowActivationParticle(detectionRelativeDirection);
             if (playActivationEffectOnDestination)
             {
                 var destinationTeleport = destination.GetComponentInChildren<Teleport>();
                 // The destination portal shows its effect in the opposite direction, mirroring the
                 // side the object entered from.
-                if (destinationTeleport != null) destinationTeleport.ShowActivationParticle(detectionRelativeOrientation.Invert());
+                if (destinationTeleport != null) destinationTeleport.ShowActivationParticle(detectionRelativeDirection.Invert());
             }
         }
         /// <summary>
