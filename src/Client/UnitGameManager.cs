@@ -54,7 +54,7 @@ namespace Template.Client
     void CreateItemGames(List<UnitGameItem.Settings> gameItems, List<Lesson> lessons) {
       // Cards pair with lessons by index, so both lists must keep the same order and length. A
       // lesson whose game is not configured gets no card.
-      for (int i = 0; i < gameItems.Count(); i++) {
+      for (int i = 0; i < gameItems.Count; i++) {
         if (gameItems[i] != null) CreateItem(gameItems[i], lessons[i]);
       }
     }
@@ -62,7 +62,7 @@ namespace Template.Client
       UnitGameItem unitGameItem = unitGameItemFactory.Create();
       // Passing false keeps the card's local layout values instead of preserving its world
       // position.
-      unitGameItem.transform.SetParent(itemParent.transform, false);
+      unitGameItem.transform.SetParent(itemParent, false);
       unitGameItem.Init(this, unitGameItemSettings, settings.starPrefab, settings.numberOfStars, lesson);
       // Naming the object by gameId lets each card be told apart in the hierarchy.
       unitGameItem.name = unitGameItemSettings.gameId.ToString();
@@ -83,14 +83,14 @@ namespace Template.Client
       items.Clear();
     }
     public UnitGameList CreateUnitGameList (List<string> gameTitles) {
-      UnitGameList _unitGameList = new UnitGameList();
+      UnitGameList unitGameList = new UnitGameList();
       foreach (var gameTitle in gameTitles) {
         // A title with no configured game adds a null entry, which still holds its place so
         // indexes stay aligned with the lessons.
         UnitGameItem.Settings unitGame = settings.unitGameList.unitGames.FirstOrDefault(game => game.title == gameTitle);
-          _unitGameList.unitGames.Add(unitGame);
+        unitGameList.unitGames.Add(unitGame);
       }
-      return _unitGameList;
+      return unitGameList;
     }
 
     public class Factory : Zenject.Factory<UnitGameManager> { }
