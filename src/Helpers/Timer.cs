@@ -202,9 +202,7 @@ namespace Template.Helpers
 
         public string TimePassedString(int timeAdj)
         {
-            int totalLoopTime = 0;
-            int mins;
-            int secs;
+            int totalLoopTime;
 
             if (countDown)
             {
@@ -215,10 +213,7 @@ namespace Template.Helpers
                 totalLoopTime = GetTime() + totalSecs;
             }
 
-            mins = GetMins(totalLoopTime);
-            secs = GetSecs(totalLoopTime);
-
-            return FormatTimerText(mins, secs);
+            return FormatTimerText(GetMins(totalLoopTime), GetSecs(totalLoopTime));
         }
 
         public string FormatTimerText(int mins, int secs)
